@@ -626,11 +626,11 @@ namespace ValdeVo.Sample
 			Console.WriteLine("        " + Convert.ToUInt32(CPreflight.PTB_EPDFAVersion.kPTB_PDFAVersion_3b) + ": PDF/A-3b");
 			Console.WriteLine("        " + Convert.ToUInt32(CPreflight.PTB_EPDFAVersion.kPTB_PDFAVersion_3u) + ": PDF/A-3u");
 			Console.WriteLine("     flags:");
-			// These flags are printed by enum name, unlike the numeric values elsewhere, yet
-			// doCreateCollection parses its flags argument as a number.
-			Console.WriteLine("        " + CDocuments.PTB_ECollectionFlags.kPTB_DeactivatePDFA_Conversion + ": Deactivates PDF/A conversion, just creates a collection (will ignore 'version' parameter)");
-			Console.WriteLine("        " + CDocuments.PTB_ECollectionFlags.kPTB_DeactivateNonPDF_Conversion + ": Deactivates non-PDF (Office, Image PostScript) to PDF conversion - only allowed in PDF/A-3");
-			Console.WriteLine("        " + CDocuments.PTB_ECollectionFlags.kPTB_EmbedNonPDF_Source + ": Embed non PDF as source document - only allowed in PDF/A-3");
+			// The collection flags are bits, printed as numbers like the other lists. The numbers
+			// shown can be added together and passed as the flags argument of --createcollection.
+			Console.WriteLine("        " + Convert.ToUInt32(CDocuments.PTB_ECollectionFlags.kPTB_DeactivatePDFA_Conversion) + ": Deactivates PDF/A conversion, just creates a collection (will ignore 'version' parameter)");
+			Console.WriteLine("        " + Convert.ToUInt32(CDocuments.PTB_ECollectionFlags.kPTB_DeactivateNonPDF_Conversion) + ": Deactivates non-PDF (Office, Image PostScript) to PDF conversion - only allowed in PDF/A-3");
+			Console.WriteLine("        " + Convert.ToUInt32(CDocuments.PTB_ECollectionFlags.kPTB_EmbedNonPDF_Source) + ": Embed non PDF as source document - only allowed in PDF/A-3");
 			Console.WriteLine("New in qualenor pdfEngine SDK 6.2");
 			Console.WriteLine("pdfToolboxDotNetSample <keycode> --saveashtml <pdf> <dest folder>");
 			Console.WriteLine("pdfToolboxDotNetSample <keycode> --saveasepub <pdf> <dest");
