@@ -159,10 +159,28 @@ namespace ValdeVo.PDFEngine
 			File.WriteAllText(path, text, new UTF8Encoding(false));
 		}
 
+		/// <summary>
+		/// Saves the document. PDFsharp writes an XMP packet of its own; a packet set by SetPdfA replaces it
+		/// through an incremental update of that metadata object.
+		/// </summary>
 		internal static void Save(PdfDocument doc, string path)
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
 			doc.Save(path);
+			if (xmps.TryGetValue(doc, out byte[] xmp))
+			{
+				int number = doc.Internals.Catalog.Elements.GetReference("/Metadata").ObjectNumber;
+				string text = Encoding.Latin1.GetString(File.ReadAllBytes(path));
+				int startxref = text.LastIndexOf("startxref", StringComparison.Ordinal), trailer = text.LastIndexOf("trailer", startxref, StringComparison.Ordinal) + "trailer".Length;
+				string prev = text[(startxref + "startxref".Length)..].Replace("%%EOF", "").Trim();
+				using FileStream f = new FileStream(path, FileMode.Append);
+				long offset = f.Position;
+				f.Write(Encoding.Latin1.GetBytes(number + " 0 obj\n<< /Type /Metadata /Subtype /XML /Length " + xmp.Length + " >>\nstream\n"));
+				f.Write(xmp);
+				f.Write(Encoding.Latin1.GetBytes("\nendstream\nendobj\n"));
+				string update = "xref\n" + number + " 1\n" + offset.ToString("D10") + " 00000 n \ntrailer\n<< /Prev " + prev + " " + text[trailer..startxref].Trim()[2..] + "\nstartxref\n" + f.Position + "\n%%EOF\n";
+				f.Write(Encoding.Latin1.GetBytes(update));
+			}
 		}
 
 		internal static PdfDictionary Dict(PdfItem item) => (item is PdfReference r ? r.Value : item) as PdfDictionary;
@@ -189,19 +207,15 @@ namespace ValdeVo.PDFEngine
 		/// <summary>The XMP packet of the catalog, empty when there is none.</summary>
 		internal static byte[] Xmp(PdfDocument doc) => Dict(doc.Internals.Catalog.Elements["/Metadata"])?.Stream?.UnfilteredValue ?? System.Array.Empty<byte>();
 
-		/// <summary>Sets the PDF/A identification (pdfaid part and conformance) in a new XMP packet of the catalog.</summary>
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<PdfDocument, byte[]> xmps = new();
+
+		/// <summary>Sets the PDF/A identification (pdfaid part and conformance) in a new XMP packet, written when the document is saved.</summary>
 		internal static void SetPdfA(PdfDocument doc, CPreflight.PTB_EPDFAVersion version)
 		{
 			string v = Check(version).ToString();
-			string xmp = "<?xpacket begin=\"\uFEFF\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?><x:xmpmeta xmlns:x=\"adobe:ns:meta/\"><rdf:RDF xmlns:rdf=\"http://www.w3.org/1999/02/22-rdf-syntax-ns#\">"
+			xmps.AddOrUpdate(doc, Encoding.UTF8.GetBytes("<?xpacket begin=\"\uFEFF\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?><x:xmpmeta xmlns:x=\"adobe:ns:meta/\"><rdf:RDF xmlns:rdf=\"http://www.w3.org/1999/02/22-rdf-syntax-ns#\">"
 				+ "<rdf:Description rdf:about=\"\" xmlns:pdfaid=\"http://www.aiim.org/pdfa/ns/id/\" pdfaid:part=\"" + v[^2] + "\" pdfaid:conformance=\"" + char.ToUpperInvariant(v[^1]) + "\"/>"
-				+ "</rdf:RDF></x:xmpmeta><?xpacket end=\"w\"?>";
-			PdfDictionary meta = new PdfDictionary(doc);
-			meta.Elements["/Type"] = new PdfName("/Metadata");
-			meta.Elements["/Subtype"] = new PdfName("/XML");
-			meta.CreateStream(Encoding.UTF8.GetBytes(xmp));
-			doc.Internals.AddObject(meta);
-			doc.Internals.Catalog.Elements["/Metadata"] = meta.Reference;
+				+ "</rdf:RDF></x:xmpmeta><?xpacket end=\"w\"?>"));
 		}
 
 		internal static void Attach(PdfDocument doc, string name, byte[] data) => doc.AddEmbeddedFile(name, new MemoryStream(data));
