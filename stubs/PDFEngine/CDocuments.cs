@@ -239,6 +239,7 @@ namespace ValdeVo.PDFEngine
 				{
 					throw Engine.Error(PTB_EError.kPTB_InvalidFile, pdf);
 				}
+				Directory.CreateDirectory(folder);
 				string text = new StreamReader(new MemoryStream(data)).ReadToEnd(), basename = Path.Combine(folder, Engine.Name(pdf));
 				List<string> images = Enumerable.Range(1, doc.PageCount).Select(p => basename + "_page" + p + ".png").ToList();
 				void write(PTB_EExportZUGFeRDParts part, string path, Action<string> writer)
