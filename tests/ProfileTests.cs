@@ -123,26 +123,22 @@ public class ProfileTests
 		S.destFile = "dest.pdf";
 		var (results, output) = Sample.Capture(() => new[]
 		{
-			S.saveCB(null, default, default, default, default, default, Proposal("proposed.pdf"), (IntPtr)handle),
-			S.saveCB(null, default, default, default, default, default, Proposal("proposed.pdf"), IntPtr.Zero),
-			S.sequenceSaveCB((CPreflight.PTB_ESequenceReason)9, Proposal("proposed.pdf"), (IntPtr)handle),
-			S.sequenceSaveCB((CPreflight.PTB_ESequenceReason)9, Proposal("proposed.pdf"), IntPtr.Zero),
-			(S.destFile = "") + S.saveCB(null, default, default, default, default, default, Proposal("proposed.pdf"), IntPtr.Zero),
-			S.sequenceSaveCB((CPreflight.PTB_ESequenceReason)9, Proposal("proposed.pdf"), IntPtr.Zero),
+			S.saveCB(null, default, default, default, default, default, Sample.Str("proposed.pdf"), (IntPtr)handle),
+			S.saveCB(null, default, default, default, default, default, Sample.Str("proposed.pdf"), IntPtr.Zero),
+			S.sequenceSaveCB((CPreflight.PTB_ESequenceReason)9, Sample.Str("proposed.pdf"), (IntPtr)handle),
+			S.sequenceSaveCB((CPreflight.PTB_ESequenceReason)9, Sample.Str("proposed.pdf"), IntPtr.Zero),
+			(S.destFile = "") + S.saveCB(null, default, default, default, default, default, Sample.Str("proposed.pdf"), IntPtr.Zero),
+			S.sequenceSaveCB((CPreflight.PTB_ESequenceReason)9, Sample.Str("proposed.pdf"), IntPtr.Zero),
 			S.saveCB(null, default, default, default, default, default, new TStringID(), IntPtr.Zero),
 			S.sequenceSaveCB((CPreflight.PTB_ESequenceReason)9, new TStringID(), IntPtr.Zero),
-			S.sequenceSaveCB(CPreflight.PTB_ESequenceReason.kPTB_SequenceSaveReportFile, Proposal("r.xml"), IntPtr.Zero),
-			S.sequenceSaveCB(CPreflight.PTB_ESequenceReason.kPTB_SequenceSaveActionFile, Proposal("a.xml"), IntPtr.Zero),
+			S.sequenceSaveCB(CPreflight.PTB_ESequenceReason.kPTB_SequenceSaveReportFile, Sample.Str("r.xml"), IntPtr.Zero),
+			S.sequenceSaveCB(CPreflight.PTB_ESequenceReason.kPTB_SequenceSaveActionFile, Sample.Str("a.xml"), IntPtr.Zero),
 		});
 		handle.Free();
 		Assert.Equal(new[] { "handle.pdf", "dest.pdf", "handle.pdf", "dest.pdf", "proposed.pdf", "proposed.pdf", null, null, null, null }, results);
 		Assert.Equal("Saving PDF file: handle.pdf\nSaving PDF file: dest.pdf\nSaving PDF file: handle.pdf\nSaving PDF file: proposed.pdf\nSaving PDF file: proposed.pdf\n"
 			+ "Saving report file: r.xml\nCreated action file: a.xml\n", output.Replace("\r", ""));
 	}
-
-	/// <summary>A string ID holding s, as the engine hands it to a callback.</summary>
-	static TStringID Proposal(string s) =>
-		(TStringID)typeof(TStringID).Assembly.GetType("ValdeVo.PDFEngine.Engine").GetMethod("Str", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { s });
 
 	[Fact]
 	public void ProgressPrintsOnlyAboveTheHighestValueSoFar()

@@ -48,6 +48,10 @@ static class Sample
 		return (p.ExitCode, output);
 	}
 
+	/// <summary>A string ID holding s, as the engine hands it to a callback.</summary>
+	public static ValdeVo.PDFEngine.TStringID Str(string s) =>
+		(ValdeVo.PDFEngine.TStringID)typeof(ValdeVo.PDFEngine.TStringID).Assembly.GetType("ValdeVo.PDFEngine.Engine").GetMethod("Str", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { s });
+
 	public static string Dir()
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "ptb-tests", Guid.NewGuid().ToString("N"));
