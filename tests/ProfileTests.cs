@@ -94,9 +94,10 @@ public class ProfileTests
 				Assert.Equal(CPreflight.PTB_EHitCBResult.kPTB_HitCBResultReportHit, S.hitCB(null, "R", null, (CPreflight.PTB_PRCERuleCheckSeverity)severity, 1, IntPtr.Zero));
 			}
 			S.fixupCB("A", CPreflight.PTB_EFixupState.kPTB_FixupStateApplying, new TStringID(), IntPtr.Zero);
-			S.fixupCB("F", CPreflight.PTB_EFixupState.kPTB_FixupStateFailure, new TStringID(), IntPtr.Zero);
+			S.fixupCB("F", CPreflight.PTB_EFixupState.kPTB_FixupStateFailure, Sample.Str("locked"), IntPtr.Zero);
+			S.fixupCB("S", CPreflight.PTB_EFixupState.kPTB_FixupStateSuccess, new TStringID(), IntPtr.Zero);
 		});
-		Assert.Equal("Hit with severity 'Info': R\nHit with severity 'Warning': R\nHit with severity 'Error': R\nHit with severity '': R\nFixup \"F\"\n  Status: Failure\n", output.Replace("\r", ""));
+		Assert.Equal("Hit with severity 'Info': R\nHit with severity 'Warning': R\nHit with severity 'Error': R\nHit with severity '': R\nFixup \"F\"\n  Status: Failure\n  Reason: locked\nFixup \"S\"\n  Status: Success\n", output.Replace("\r", ""));
 	}
 
 	[Fact]

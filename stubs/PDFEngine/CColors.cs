@@ -41,7 +41,7 @@ namespace ValdeVo.PDFEngine
 				List<PdfDictionary> profiles = IccProfiles(doc);
 				for (int i = 0; i < profiles.Count; i++)
 				{
-					string path = saveCB(Engine.Str(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(pdf)), Engine.Name(pdf) + "_" + (i + 1) + ".icc")), saveData);
+					string path = saveCB(Engine.Str(Engine.Beside(pdf, "_" + (i + 1) + ".icc")), saveData);
 					if (path != null)
 					{
 						File.WriteAllBytes(path, profiles[i].Stream.UnfilteredValue);

@@ -127,8 +127,7 @@ namespace ValdeVo.PDFEngine
 				Engine.Exists(cfg);
 				PdfDocument doc = Engine.Open(pdf, PdfDocumentOpenMode.Import);
 				Engine.Progress(doc.PageCount, cb, userData);
-				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(result)));
-				File.WriteAllBytes(result, Engine.Xmp(doc));
+				File.WriteAllBytes(Engine.Prepare(result), Engine.Xmp(doc));
 			});
 		}
 

@@ -143,8 +143,7 @@ namespace ValdeVo.PDFEngine
 			{
 				var pages = Engine.PageTexts(pdf);
 				Engine.Progress(pages.Count, cb, userData);
-				Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(result)));
-				File.Delete(result);
+				File.Delete(Engine.Prepare(result));
 				using ZipArchive zip = ZipFile.Open(result, ZipArchiveMode.Create);
 				void add(string name, string text, CompressionLevel level = CompressionLevel.Optimal)
 				{

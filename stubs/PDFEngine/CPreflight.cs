@@ -5,7 +5,6 @@ namespace ValdeVo.PDFEngine
 {
 	using System;
 	using System.Collections.Generic;
-	using System.IO;
 	using System.Linq;
 	using System.Text;
 	using System.Text.RegularExpressions;
@@ -129,7 +128,7 @@ namespace ValdeVo.PDFEngine
 					sequenceCB?.Invoke(name, null, fixupName, null, PTB_ESequenceState.kPTB_SequenceStateEnd, sequenceData);
 				}
 				bool certificate = (flags & (uint)PTB_EPreflightFlags.kPTB_EmbedCertificate) != 0;
-				string path = fixups || certificate ? saveCB?.Invoke(idResult, default, default, default, default, default, Engine.Str(Proposed(pdf)), saveData) : null;
+				string path = fixups || certificate ? saveCB?.Invoke(idResult, default, default, default, default, default, Engine.Str(Engine.Beside(pdf, "_fixed.pdf")), saveData) : null;
 				if (path != null)
 				{
 					if (certificate)
@@ -140,8 +139,6 @@ namespace ValdeVo.PDFEngine
 				}
 			});
 		}
-
-		static string Proposed(string pdf) => Path.Combine(Path.GetDirectoryName(Path.GetFullPath(pdf)), Engine.Name(pdf) + "_fixed.pdf");
 
 		static void Progress(int pages, PTB_PreflightCB_Net cb, IntPtr userData) => Engine.Progress(pages, cb == null ? null : (m, c) => cb(m, c, default, new TStringID(), userData));
 
@@ -206,7 +203,7 @@ namespace ValdeVo.PDFEngine
 				fixupCB?.Invoke(fixup, PTB_EFixupState.kPTB_FixupStateApplying, new TStringID(), fixupData);
 				Engine.SetPdfA(doc, version);
 				fixupCB?.Invoke(fixup, PTB_EFixupState.kPTB_FixupStateSuccess, new TStringID(), fixupData);
-				string path = saveCB?.Invoke(idResult, default, default, default, default, version, Engine.Str(Proposed(pdf)), saveData);
+				string path = saveCB?.Invoke(idResult, default, default, default, default, version, Engine.Str(Engine.Beside(pdf, "_fixed.pdf")), saveData);
 				if (path != null)
 				{
 					Engine.Save(doc, path);

@@ -152,12 +152,17 @@ namespace ValdeVo.PDFEngine
 			Save(doc, dest);
 		}
 
-		internal static void WriteText(string path, string text)
+		/// <summary>The path, with its folder created.</summary>
+		internal static string Prepare(string path)
 		{
-			string dir = Path.GetDirectoryName(Path.GetFullPath(path));
-			Directory.CreateDirectory(dir);
-			File.WriteAllText(path, text, new UTF8Encoding(false));
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+			return path;
 		}
+
+		/// <summary>A path in the folder of the PDF: its name with the suffix.</summary>
+		internal static string Beside(string pdf, string suffix) => Path.Combine(Path.GetDirectoryName(Path.GetFullPath(pdf)), Name(pdf) + suffix);
+
+		internal static void WriteText(string path, string text) => File.WriteAllText(Prepare(path), text, new UTF8Encoding(false));
 
 		/// <summary>
 		/// Saves the document. PDFsharp writes an XMP packet of its own; a packet set by SetPdfA replaces it
@@ -165,8 +170,7 @@ namespace ValdeVo.PDFEngine
 		/// </summary>
 		internal static void Save(PdfDocument doc, string path)
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
-			doc.Save(path);
+			doc.Save(Prepare(path));
 			if (xmps.TryGetValue(doc, out byte[] xmp))
 			{
 				int number = doc.Internals.Catalog.Elements.GetReference("/Metadata").ObjectNumber;
