@@ -8,7 +8,7 @@ public class ProfileTests
 	readonly string dir = Sample.Dir();
 	string F(string name) => Path.Combine(dir, name);
 
-	string Profile() 
+	string Profile()
 	{
 		File.WriteAllText(F("p.kfp"), "<profile name=\"Demo\"><variable key=\"test\" value=\"1\" description=\"Highest page count\"/><variable key=\"limit\" value=\"1\" description=\"Limit\"/>"
 			+ "<rule name=\"More than {test} pages\" severity=\"Info\" maxpages=\"{test}\"/><rule name=\"Over {limit}\" severity=\"Error\" maxpages=\"{limit}\"/><fixup name=\"Set title\" title=\"Checked\"/></profile>");

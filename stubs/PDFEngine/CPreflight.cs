@@ -116,8 +116,8 @@ namespace ValdeVo.PDFEngine
 					sequenceCB?.Invoke(name, ruleName, null, null, hits ? PTB_ESequenceState.kPTB_SequenceStateInfoOnlyHits + (int)severity : PTB_ESequenceState.kPTB_SequenceStateNoHits, sequenceData);
 					sequenceCB?.Invoke(name, ruleName, null, null, PTB_ESequenceState.kPTB_SequenceStateEnd, sequenceData);
 				}
-				bool fixups = (flags & (uint)PTB_EPreflightFlags.kPTB_AnalyzeOnly) == 0 && profile.Elements("fixup").Any();
-				foreach (XElement fixup in fixups ? profile.Elements("fixup") : Enumerable.Empty<XElement>())
+				IEnumerable<XElement> fixups = (flags & (uint)PTB_EPreflightFlags.kPTB_AnalyzeOnly) == 0 ? profile.Elements("fixup") : Enumerable.Empty<XElement>();
+				foreach (XElement fixup in fixups)
 				{
 					string fixupName = fill(fixup, "name");
 					sequenceCB?.Invoke(name, null, fixupName, null, PTB_ESequenceState.kPTB_SequenceStateStart, sequenceData);
@@ -128,7 +128,7 @@ namespace ValdeVo.PDFEngine
 					sequenceCB?.Invoke(name, null, fixupName, null, PTB_ESequenceState.kPTB_SequenceStateEnd, sequenceData);
 				}
 				bool certificate = (flags & (uint)PTB_EPreflightFlags.kPTB_EmbedCertificate) != 0;
-				string path = fixups || certificate ? saveCB?.Invoke(idResult, default, default, default, default, default, Engine.Str(Engine.Beside(pdf, "_fixed.pdf")), saveData) : null;
+				string path = fixups.Any() || certificate ? saveCB?.Invoke(idResult, default, default, default, default, default, Engine.Str(Engine.Beside(pdf, "_fixed.pdf")), saveData) : null;
 				if (path != null)
 				{
 					if (certificate)
