@@ -38,8 +38,8 @@ public class ExportTests
 	{
 		Assert.Equal(3, Run("--saveaseps", pdf, level, F("eps")).Split("Created: ").Length - 1);
 		Assert.StartsWith("%!PS-Adobe-3.0 EPSF-3.0\n%%BoundingBox: 0 0 200 300\n%%LanguageLevel: " + languageLevel, File.ReadAllText(F("eps/in_2.eps")));
-		Run("--saveasps", pdf, level, F("out.ps"));
-		Assert.StartsWith("%!PS-Adobe-3.0\n%%LanguageLevel: " + languageLevel + "\n%%Pages: 3\n", File.ReadAllText(F("out.ps")));
+		Run("--saveasps", pdf, level, F("ps"));
+		Assert.StartsWith("%!PS-Adobe-3.0\n%%LanguageLevel: " + languageLevel + "\n%%Pages: 3\n", File.ReadAllText(F("ps/in.ps")));
 	}
 
 	[Fact]

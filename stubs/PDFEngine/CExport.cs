@@ -73,16 +73,16 @@ namespace ValdeVo.PDFEngine
 			});
 		}
 
-		/// <summary>One PostScript file with a page entry per page.</summary>
+		/// <summary>One PostScript file in the folder, named after the PDF, with a page entry per page.</summary>
 		public static PTB_EError PTB_SaveAsPostScript(string pdf, PTB_EPostScriptLevel level, uint flags, double value, string outputCondition, uint value1, uint value2, uint value3,
-													  uint firstPage, uint lastPage, string result, PTB_CommonCB_Net cb, IntPtr userData)
+													  uint firstPage, uint lastPage, string folder, PTB_CommonCB_Net cb, IntPtr userData)
 		{
 			return Engine.Run(() =>
 			{
 				string languageLevel = Level(level);
 				PdfDocument doc = Engine.Open(pdf, PdfDocumentOpenMode.Import);
 				Engine.Progress(doc.PageCount, cb, userData);
-				Engine.WriteText(result, "%!PS-Adobe-3.0\n%%LanguageLevel: " + languageLevel + "\n%%Pages: " + doc.PageCount + "\n%%EndComments\n"
+				Engine.WriteText(Path.Combine(folder, Engine.Name(pdf) + ".ps"), "%!PS-Adobe-3.0\n%%LanguageLevel: " + languageLevel + "\n%%Pages: " + doc.PageCount + "\n%%EndComments\n"
 					+ string.Concat(doc.Pages.Cast<PdfPage>().Select((page, i) => "%%Page: " + (i + 1) + " " + (i + 1) + "\n%%PageBoundingBox: " + Box(page) + "\nshowpage\n")) + "%%EOF\n");
 			});
 		}
