@@ -41,14 +41,12 @@ namespace ValdeVo.PDFEngine
 			}));
 		}
 
-		static (int rows, int columns) Count(ushort rows, ushort columns) => rows == 0 || columns == 0 ? throw Engine.Error(PTB_EError.kPTB_InvalidParameter, rows + "x" + columns) : (rows, columns);
-
 		/// <summary>rows x columns pages per sheet, in order, with the distance between them.</summary>
 		public static PTB_EError PTB_NUp(string pdf, ushort rows, ushort columns, double distance, bool cutmarks, string result, PTB_CommonCB_Net cb, IntPtr userData)
 		{
 			return Engine.Run(() =>
 			{
-				(int r, int c) = Count(rows, columns);
+				(int r, int c) = Engine.Count(rows, columns);
 				Engine.Compose(pdf, result, cb, userData, cutmarks, (n, w, h) => Enumerable.Range(0, (n + r * c - 1) / (r * c))
 					.Select(s => Engine.Grid(new Sheet(c * w + (c - 1) * distance, r * h + (r - 1) * distance), r, c, w, h, distance, k => s * r * c + k)));
 			});
@@ -59,7 +57,7 @@ namespace ValdeVo.PDFEngine
 		{
 			return Engine.Run(() =>
 			{
-				(int r, int c) = Count(rows, columns);
+				(int r, int c) = Engine.Count(rows, columns);
 				Engine.Compose(pdf, result, cb, userData, cutmarks, (n, w, h) => Enumerable.Range(0, n)
 					.Select(p => Engine.Grid(new Sheet(c * w + (c - 1) * distance, r * h + (r - 1) * distance), r, c, w, h, distance, k => p)));
 			});
@@ -71,7 +69,7 @@ namespace ValdeVo.PDFEngine
 			return Engine.Run(() => Engine.Compose(pdf, result, cb, userData, cutmarks, (n, w, h) =>
 			{
 				int c = (int)((pageWidth + distance) / (w + distance)), r = (int)((pageHeight + distance) / (h + distance));
-				Count((ushort)Math.Max(r, 0), (ushort)Math.Max(c, 0));
+				Engine.Count((ushort)Math.Max(r, 0), (ushort)Math.Max(c, 0));
 				return Enumerable.Range(0, n).Select(p => Engine.Grid(new Sheet(pageWidth, pageHeight), r, c, w, h, distance, k => p));
 			}));
 		}

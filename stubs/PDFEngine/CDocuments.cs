@@ -67,7 +67,7 @@ namespace ValdeVo.PDFEngine
 			{
 				Engine.Check(horizontal);
 				Engine.Check(vertical);
-				(int r, int c) = rows == 0 || columns == 0 ? throw Engine.Error(PTB_EError.kPTB_InvalidParameter, rows + "x" + columns) : ((int)rows, (int)columns);
+				(int r, int c) = Engine.Count(rows, columns);
 				Engine.Compose(pdf, result, cb, userData, false, (n, w, h) => Enumerable.Range(0, n * r * c)
 					.Select(t => (page: t / (r * c), row: t % (r * c) / c, column: t % c))
 					.Select(t => new Sheet(w / c, h / r).Add(t.page, -t.column * w / c, -(r - 1 - t.row) * h / r, w, h)));

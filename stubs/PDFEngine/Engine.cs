@@ -283,6 +283,9 @@ namespace ValdeVo.PDFEngine
 			throw Error(PTB_EError.kPTB_InvalidParameter, s);
 		}
 
+		/// <summary>The rows and columns of a grid; no rows or no columns is not a valid value.</summary>
+		internal static (int rows, int columns) Count(uint rows, uint columns) => rows == 0 || columns == 0 ? throw Error(PTB_EError.kPTB_InvalidParameter, rows + "x" + columns) : ((int)rows, (int)columns);
+
 		/// <summary>rows x columns slots of w x h with distance d between them and the margin around them, each slot's page from page(slot).</summary>
 		internal static Sheet Grid(Sheet sheet, int rows, int columns, double w, double h, double d, Func<int, int> page, double margin = 0)
 		{
