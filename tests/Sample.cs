@@ -19,6 +19,14 @@ static class Sample
 		return Capture(() => (int)type.GetMethod("samples", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "K", "K" }.Concat(args).ToArray() }));
 	}
 
+	/// <summary>Run, which must exit with 0; its output without carriage returns.</summary>
+	public static string Succeed(params string[] args)
+	{
+		(int code, string output) = Run(args);
+		Assert.True(code == 0, output);
+		return output.Replace("\r", "");
+	}
+
 	public static (T result, string output) Capture<T>(Func<T> call)
 	{
 		TextWriter old = Console.Out;
